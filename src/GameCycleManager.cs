@@ -195,6 +195,7 @@ public class GameCycleManager : MonoBehaviour
 		Flurry.EndTimedEvent("singleplayer");
 		disassembler.DisassemblePause();
 		spawner.Reset();
+		currstage = 0;
 		// The menu appears only once the disassembly animation has finished. Invoke looks the
 		// method up by its name string, so renaming ShowMainMenu silently breaks this call.
 		Invoke("ShowMainMenu", disassembler.AnimationLength);

@@ -20,7 +20,7 @@ public class StartTests : GameTest
         Assert.True(Dictionary.Loaded);
         Assert.Equal(4, Dictionary.Dict["WORD"]);
         Assert.True(Find<GameCycleManager>().animation.IsPlaying("GameCycleManager"));
-        Assert.Equal(SleepTimeout.SystemSetting, Screen.sleepTimeout);
+        Assert.Equal(0f, Find<GameCycleManager>().logoIndicator["Logo"].speed);
         Assert.True(Find<InputManager>().enabled);
     }
 
