@@ -9,7 +9,7 @@ public class PaperDisplay : MonoBehaviour, IInputResponder {
 	public Collider submitDetector;
 	
 	private bool _active;
-	private TouchScreenKeyboard kbd;
+	private FakeTouchScreenKeyboard kbd;
 	private string inputFormat;
 	
 	public event Action done;
@@ -82,7 +82,7 @@ public class PaperDisplay : MonoBehaviour, IInputResponder {
         inputFormat = fmt;
         // The keyboard starts with the saved name; Update keeps copying its text into the format
         // until the paper closes.
-        kbd = TouchScreenKeyboard.Open(PlayerPrefs.GetString("name"), TouchScreenKeyboardType.Default, false, false, false, true, "Your name");
+        kbd = FakeTouchScreenKeyboard.Open(PlayerPrefs.GetString("name"), TouchScreenKeyboardType.Default, false, false, false, true, "Your name");
         text.text = string.Format(inputFormat, kbd.text);
 	}
 	

@@ -46,14 +46,4 @@ namespace UnityEngine
     }
 
     public enum TouchScreenKeyboardType { Default }
-
-    /// <summary>There is no touch screen here: the keyboard holds the text it was opened with.</summary>
-    public class TouchScreenKeyboard
-    {
-        public string text { get; private set; }
-        public bool done => false;
-
-        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType type, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder) =>
-            new TouchScreenKeyboard { text = text };
-    }
 }
