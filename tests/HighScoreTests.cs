@@ -48,6 +48,7 @@ public class HighScoreTests : GameTest
         string url = Server();
         Post(url + "?upload", "id=1", "name=bob", "score=50");
         Post(url + "?upload", "id=2", "name=carl", "score=5");
+        Post(url + "?upload", "id=" + SystemInfo.deviceUniqueIdentifier, "name=AnNa", "score=7");
         Start(url);
         PlayerPrefs.SetInt("highscore", 7);
         Run("tap CreditsButton", "wait 5.2", "type Ann", "key Backspace", "type Na", "wait 0.1");
@@ -69,7 +70,7 @@ public class HighScoreTests : GameTest
         PlayerPrefs.SetString("name", "Ann");
         PlayerPrefs.SetInt("highscore", 42);
         Run("tap CreditsButton", "wait 5.2", "tap PaperSubmit", "wait 0.1");
-        Assert.Equal("Ann=42", Post(url, "id=" + SystemInfo.deviceUniqueIdentifier));
+        Assert.Equal("Ann=42", Post(url, "id=other"));
         Assert.Contains("Ann: 42", Paper);
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the game's leaderboard server: an HTTP server on 127.0.0.1, at the port given as
 // its argument, that keeps each id's name and score in memory. A POST of the fields id, name and
-// score to ?upload stores them; any other POST answers the scores as name=score lines, best first.
+// score to ?upload stores them; any other POST answers the scores as name=score lines, best first,
+// leaving out the entry stored under the asker's id, which the game adds itself.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,7 +30,8 @@ public static class LeaderboardServer
                 if (context.Request.Url.Query == "?upload")
                     scores[fields["id"]] = (fields["name"], int.Parse(fields["score"]));
                 else
-                    reply = string.Join("\n", scores.Values.OrderByDescending(s => s.score).Select(s => s.name + "=" + s.score));
+                    reply = string.Join("\n", scores.Where(s => s.Key != fields.GetValueOrDefault("id")).Select(s => s.Value)
+                        .OrderByDescending(s => s.score).Select(s => s.name + "=" + s.score));
             }
             catch (Exception e) when (e is KeyNotFoundException || e is FormatException)
             {
