@@ -60,8 +60,14 @@ public static class Host
                 Touch(to, TouchPhase.Ended);
                 break;
             case "type":
+                // As a typist does: Shift goes down a frame before a capital and comes up with it.
                 foreach (char c in arg)
-                    Keys(char.IsUpper(c) ? new[] { Key(c), KeyCode.LeftShift } : new[] { Key(c) }, new KeyCode[0]);
+                {
+                    KeyCode[] keys = char.IsUpper(c) ? new[] { KeyCode.LeftShift, Key(c) } : new[] { Key(c) };
+                    foreach (KeyCode k in keys)
+                        Keys(new[] { k }, new KeyCode[0]);
+                    Keys(new KeyCode[0], keys);
+                }
                 break;
             case "key":
                 KeyCode key = Enum.Parse<KeyCode>(arg);

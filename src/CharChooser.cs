@@ -25,7 +25,7 @@ public class CharChooser : MonoBehaviour {
 		
 		int x = c2 % xLetters, y = c2 / xLetters;
 		
-		if (y > yLetters)
+		if (y >= yLetters)
 			Debug.LogError(string.Format("character '{0}' out of range of the atlas", c));
 		
 		// Offsets are fractions of the texture size, and each cell spans the letter size plus the

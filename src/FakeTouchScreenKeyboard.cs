@@ -59,10 +59,9 @@ public class FakeTouchScreenKeyboard : MonoBehaviour {
         // Nothing is read while not capturing, so text stays fixed once done is true.
         if (capturing)
         {
-            // GetKeyDown is true only on the frame a key goes down, so a capital needs Shift
-            // pressed in the same frame as the letter; holding Shift down from earlier gives
-            // lowercase.
-            bool shift = Input.GetKeyDown(KeyCode.LeftShift) || Input.GetKeyDown(KeyCode.RightShift);
+            // GetKey is true for as long as Shift is held, so Shift pressed in an earlier frame
+            // still gives a capital.
+            bool shift = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
 
             // Each key is checked independently, so several keys pressed in one frame are all
             // appended, in the order of these checks rather than the order they were typed.

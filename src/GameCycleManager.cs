@@ -337,6 +337,7 @@ public class GameCycleManager : MonoBehaviour
 		score.gameObject.SetActive(false);
 		backBlock.enabled = false;
 		barrier.Raised = true;			
+		boardButtons.working = false;
 		string[] words = word.GetSubmittedWords();
 		
 		System.Text.StringBuilder sb = new System.Text.StringBuilder();

@@ -239,7 +239,7 @@ public class HighScoreController : MonoBehaviour {
 		WWW www = new WWW(url, form);
 		yield return www;
 		
-		if(www.error == null)
+		if(www.error == null || www.error == string.Empty)
 		{
 			if(completed != null)
 				completed();

@@ -120,7 +120,7 @@ public class LetterSpawner : MonoBehaviour {
 		float ang = spreadAngle * 0.5f;
 		float a = -ang;
 		// Example: spreadAngle 60 and 12 letters give ang 30 and da 12.5. The angle wraps back to
-		// -ang once it exceeds ang + da.
+		// -ang once it exceeds ang.
 		float da = ang * 5 / numLetters; 
 		Quaternion q = Quaternion.AngleAxis(a, Vector3.up);
 		
@@ -129,7 +129,7 @@ public class LetterSpawner : MonoBehaviour {
 			Vector3 v = q * Vector3.forward;
 			
 			a += da;
-			if(a > ang + da)
+			if(a > ang)
 				a = -ang;
 			q = Quaternion.AngleAxis(a, Vector3.up);
 			
@@ -233,7 +233,7 @@ public class LetterSpawner : MonoBehaviour {
 		{
 			Gizmos.DrawRay(transform.position, q * Vector3.forward * 10);
 			a += da;
-			if(a > ang + da)
+			if(a > ang)
 				a = -ang;
 			q = Quaternion.AngleAxis(a, Vector3.up);
 		}

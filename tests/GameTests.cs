@@ -124,6 +124,9 @@ public class GameTests : GameTest
         for (int i = 0; i < 5; i++)
             Run("tap SubmitButton", "wait 7");
         Assert.Equal(-100, PlayerPrefs.GetInt("highscore"));
+        Run("tap SubmitButton", "wait 7");
+        Assert.True(Active("PlayButton"));
+        Assert.Empty(Letters());
     }
 
     [Fact]
@@ -165,13 +168,13 @@ public class GameTests : GameTest
         Assert.True(copy == null);
         Run("wait 7");
         CharChooser[] letters = Letters();
-        Run("drag " + Point(letters[11]) + " " + Point(letters[0]));
+        Run("drag " + Point(letters[4]) + " -10,-0.5");
         Assert.Contains("LetterCollisionSound(Clone) plays LetterCollisionSound at volume 1", output.ToString());
 
         Start();
         output.GetStringBuilder().Clear();
         Run("tap SoundButton", "tap PlayButton", "wait 12");
-        Run("drag " + Point(Letters()[11]) + " " + Point(Letters()[0]));
+        Run("drag " + Point(Letters()[4]) + " -10,-0.5");
         Assert.DoesNotContain("(Clone) plays", output.ToString());
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: touches and keys, as the host sets them for one frame.
+// Stand-in for the Unity engine: touches and keys, as the host sets them for one frame; a key is
+// held from the frame it goes down until the frame it goes up.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -27,12 +28,13 @@ namespace UnityEngine
     public static class Input
     {
         static Touch[] touches = new Touch[0];
-        static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
 
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
+        public static bool GetKey(KeyCode key) => held.Contains(key);
 
         /// <summary>The host's call: the touches and the keys that go down or up in the next frame.</summary>
         public static void SetFrame(Touch[] touches, KeyCode[] down, KeyCode[] up)
@@ -40,6 +42,8 @@ namespace UnityEngine
             Input.touches = touches;
             Input.down = new HashSet<KeyCode>(down);
             Input.up = new HashSet<KeyCode>(up);
+            held.UnionWith(down);
+            held.ExceptWith(up);
         }
 
         internal static void Clear() => SetFrame(new Touch[0], new KeyCode[0], new KeyCode[0]);
