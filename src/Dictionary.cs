@@ -22,7 +22,7 @@ public class Dictionary : MonoBehaviour
         if (lck == null)
         {
             // Keeps the screen from dimming while the game runs.
-            Screen.sleepTimeout = -1;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
             lck = new object();
             path = Path.Combine(Application.streamingAssetsPath, dictionary);
             loaded = false;
