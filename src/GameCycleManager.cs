@@ -162,7 +162,7 @@ public class GameCycleManager : MonoBehaviour
 		// the logo by one share. For example, a 2 s clip with 5 stages gives 0.4 s of playback per
 		// word.
 		dt = logoIndicator[logoIndicator.clip.name].length;
-		dt /= (float)numStages;
+		dt /= numStages;
 		timestamp = Time.time;
 		logoAnimating = false;
 		

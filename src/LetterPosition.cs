@@ -83,7 +83,7 @@ public class LetterPosition : MonoBehaviour
 			if(letter != null)
 				return letter.Letter; 
 			else 
-				return (char)32;
+				return ' ';
 		}
 	}
     

@@ -146,7 +146,7 @@ public class LetterSpawner : MonoBehaviour {
 				if(rnd < lp[j])
 				{
 					// Index j maps to 'A' + j, so lp holds at most 26 useful entries.
-					ch.Letter = (char)(65 + j);
+					ch.Letter = (char)('A' + j);
 					//recalculate other probabilities
 					float nf = (lp[j] - lp[j] * lp[j]) / (lp.Length - 1);
 					for(int k = 0; k < lp.Length; k++)
