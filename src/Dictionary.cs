@@ -113,12 +113,10 @@ public class Dictionary : MonoBehaviour
     {
         get
         {
-            bool l;
             lock (lck)
             {
-                l = loaded;
+                return loaded;
             }
-            return l;
         }
     }
 

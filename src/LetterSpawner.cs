@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using IEnumerator = System.Collections.IEnumerator;
 
 public class LetterSpawner : MonoBehaviour {
 	
