@@ -21,9 +21,9 @@ public class CharChooser : MonoBehaviour {
 	{
 		// Index into the atlas counted from startLetter, read row by row xLetters wide. For
 		// example, with startLetter 'A' and xLetters 8, 'K' is index 10, which is column 2, row 1.
-		int c2 = c - startLetter;
+		int index = c - startLetter;
 		
-		int x = c2 % xLetters, y = c2 / xLetters;
+		int x = index % xLetters, y = index / xLetters;
 		
 		if (y >= yLetters)
 			Debug.LogError(string.Format("character '{0}' out of range of the atlas", c));
